@@ -1,10 +1,10 @@
 using System;
 using System.Windows.Forms;
 using tsSaveData;
-using tsPublicFun = tsPublicFun.clsPublicFun;
 
 namespace tsPasaretUI
 {
+    using tsPublicFun = tsPublicFun.clsPublicFun;
     public partial class frmSRetSBrow : tsFormSingle.clsFormSingleTs
     {     
         tsSaveData.clsSaveData mSaveData = new tsSaveData.clsSaveData();
