@@ -136,19 +136,6 @@ public class frmSRetSBrowTests
     }
 
     [Fact]
-    public void Text_with_lookup_table_matches_its_display_field()
-    {
-        frmSRetSBrow frm = Run(f =>
-        {
-            Ctl<Control>(f, "stxtsellret_employe").Text = "张";
-            SetDecember(f);
-            ClickTool(f, "tlsTsOk");
-        });
-        Assert.StartsWith("tsellret_state = '1' and tsellret_employe in (select employe_no from employe where employe_name like '%张%') and ", frm.Where);
-        Assert.Equal(new[] { "R0101", "R0102" }, Bills(frm.Where));
-    }
-
-    [Fact]
     public void Keys_run_the_visible_button_that_names_them()
     {
         Assert.NotEqual("1", Run(f => Key(f, Keys.F9)).Where);
@@ -215,6 +202,7 @@ public class frmSRetSBrowTests
             SetDecember(f);
             ClickTool(f, "tlsTsOk");
         });
+        Assert.Contains("tsellret_employe in (select employe_no from employe where employe_name like '%张伟%')", frm.Where);
         Assert.Equal(new[] { "R0102" }, Bills(frm.Where));
     }
 }
