@@ -26,7 +26,7 @@ namespace tsPasaretUI.Example
             Console.WriteLine(frm.Where);
             if (frm.Where == "1")
                 return;
-            foreach (DataRow row in clsPublicFun.GetDataTable("select tsellret_no from tsellret" + (frm.Where == "" ? "" : " where " + frm.Where)).Rows)
+            foreach (DataRow row in clsPublicFun.GetDataTable("select tsellret_no from tsellret" + (frm.Where == "" ? "" : " where " + frm.Where), frm.SaveDataCls.Parameters).Rows)
                 Console.WriteLine(row["tsellret_no"]);
         }
     }

@@ -96,9 +96,11 @@ public class frmSRetSBrowTests
         return dtbl.Rows.Cast<DataRow>().Select(row => row[0].ToString()).ToArray();
     }
 
-    static string[] Bills(string strWhere)
+    //如调用窗口一样, 以返回的条件与参数查询单号
+    static string[] Bills(frmSRetSBrow frm)
     {
-        return FirstColumn(clsPublicFun.GetDataTable("select tsellret_no from tsellret where " + strWhere + " order by tsellret_no"));
+        return FirstColumn(clsPublicFun.GetDataTable("select tsellret_no from tsellret where " + frm.Where + " order by tsellret_no",
+            frm.SaveDataCls.Parameters));
     }
 
     [Fact]
@@ -129,10 +131,16 @@ public class frmSRetSBrowTests
             SetDecember(f);
             ClickTool(f, "tlsTsOk");
         });
-        Assert.Equal("tsellret_no like '%R01%' and tsellret_state = '1' and tsellret_clearing = '1'"
+        Assert.Equal("tsellret_no like @p0 and tsellret_state = '1' and tsellret_clearing = '1'"
             + " and tsellret_date >= '2026-12-01' and tsellret_date <= '2026-12-31 23:59:59'"
             + " and tsellret_time >= '2026-12-01' and tsellret_time <= '2026-12-31 23:59:59'", frm.Where);
-        Assert.Equal(new[] { "R0101", "R0104" }, Bills(frm.Where));
+        Assert.Equal(new[] { "R0101", "R0104" }, Bills(frm));
+        frm = Run(f =>
+        {
+            Ctl<Control>(f, "stxtsellret_no").Text = "R'01";
+            ClickTool(f, "tlsTsOk");
+        });
+        Assert.Empty(Bills(frm));
     }
 
     [Fact]
@@ -174,6 +182,8 @@ public class frmSRetSBrowTests
             clsSelectText stxNo = Ctl<clsSelectText>(f, "stxtsellret_no");
             LookUp(f, stxNo, "");
             Assert.Equal(new[] { "R0101", "R0102", "R0104", "R0201" }, FirstColumn(stxNo.DtblData));
+            LookUp(f, stxNo, "R'01");
+            Assert.Empty(stxNo.DtblData.Rows);
             Form frmList = LookUp(f, stxEmploye, "无此人");
             Assert.Empty(stxEmploye.DtblData.Rows);
             ListKey(frmList, Keys.Enter);
@@ -202,7 +212,7 @@ public class frmSRetSBrowTests
             SetDecember(f);
             ClickTool(f, "tlsTsOk");
         });
-        Assert.Contains("tsellret_employe in (select employe_no from employe where employe_name like '%张伟%')", frm.Where);
-        Assert.Equal(new[] { "R0102" }, Bills(frm.Where));
+        Assert.Contains("tsellret_employe in (select employe_no from employe where employe_name like @p0)", frm.Where);
+        Assert.Equal(new[] { "R0102" }, Bills(frm));
     }
 }

@@ -17,7 +17,7 @@ namespace tsFormSingle
         protected clsSelectText stxGridSelect4 = new clsSelectText();
 
         public clsToolOpt.tsToolButEnum ToolState { get; set; }
-        //窗口关闭后, 调用程序取得的条件
+        //窗口关闭后, 调用程序取得的条件, 其参数在 SaveDataCls.Parameters
         public string Where { get; set; }
         public clsSaveData SaveDataCls { get; set; }
 

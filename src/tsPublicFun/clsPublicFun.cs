@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
@@ -28,13 +29,17 @@ namespace tsPublicFun
         {
             return GetMonthDateStart().AddMonths(1).AddDays(-1);
         }
-        //执行查询, 返回数据表
-        public static DataTable GetDataTable(string strSql)
+        //执行查询, 返回数据表; 参数以名称对应值
+        public static DataTable GetDataTable(string strSql, Dictionary<string, string> dicParameters = null)
         {
             DataTable dtbl = new DataTable();
             using (SqliteConnection conn = new SqliteConnection(ConnectionString))
             {
-                new SqliteDataAdapter(strSql, conn).Fill(dtbl);
+                SqliteDataAdapter da = new SqliteDataAdapter(strSql, conn);
+                if (dicParameters != null)
+                    foreach (KeyValuePair<string, string> par in dicParameters)
+                        da.SelectCommand.Parameters.AddWithValue(par.Key, par.Value);
+                da.Fill(dtbl);
             }
             return dtbl;
         }

@@ -23,6 +23,8 @@ namespace tsSaveData
         private List<clsField> mFields = new List<clsField>();
 
         public string Table { get; set; }
+        //GetWhere 所得条件中输入文本的参数, 与条件一同交给查询
+        public Dictionary<string, string> Parameters { get; private set; }
 
         public void AddFields(string strField, tsFieldType fieldType, Control ctrl, string strOperator, string strTable, string strValueField,
             string strDisplayField, object objReserve1, int intReserve2, int intFlag, object objDefault, Label lbl, string strTitle, int intOrder,
@@ -71,10 +73,11 @@ namespace tsSaveData
             return "0";
         }
 
-        //有值字段的条件, 以 and 连接, 不含 where
+        //有值字段的条件, 以 and 连接, 不含 where; 输入的文本以参数存于 Parameters
         public string GetWhere()
         {
             List<string> lstWhere = new List<string>();
+            Parameters = new Dictionary<string, string>();
             foreach (clsField fld in mFields)
             {
                 if (fld.FieldType == tsFieldType.tsDate)
@@ -90,7 +93,9 @@ namespace tsSaveData
                 }
                 else if (fld.Ctrl.Text != "")
                 {
-                    string strLike = fld.Operator + " '%" + fld.Ctrl.Text + "%'";
+                    string strParameter = "@p" + Parameters.Count;
+                    Parameters.Add(strParameter, "%" + fld.Ctrl.Text + "%");
+                    string strLike = fld.Operator + " " + strParameter;
                     lstWhere.Add(fld.Table == "" ? fld.Field + " " + strLike
                         : fld.Field + " in (select " + fld.ValueField + " from " + fld.Table + " where " + fld.DisplayField + " " + strLike + ")");
                 }

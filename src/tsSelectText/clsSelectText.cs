@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
@@ -50,8 +51,8 @@ namespace tsSelectText
             string strTable = clsPublicFun.GetDataTable("select menu_table from menu where menu_id = '" + FrmID + "'").Rows[0][0].ToString();
             string strSql = "select * from " + strTable + Where;
             if (Text != "")
-                strSql += (string.IsNullOrEmpty(Where) ? " where " : " and ") + DisplayMember + " like '%" + Text + "%'";
-            DtblData = clsPublicFun.GetDataTable(strSql + Orderby);
+                strSql += (string.IsNullOrEmpty(Where) ? " where " : " and ") + DisplayMember + " like @text";
+            DtblData = clsPublicFun.GetDataTable(strSql + Orderby, new Dictionary<string, string> { { "@text", "%" + Text + "%" } });
             if (frmList != null)
                 frmList.Close();
             frmList = new frmSelectList(this);
