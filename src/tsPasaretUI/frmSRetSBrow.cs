@@ -21,14 +21,12 @@ namespace tsPasaretUI
             this.Close();
             this.Dispose();
             //返回
-            string strret = "0";
-            return strret;
+            return "0";
         }
         public override string CloseClick()
         {
-            string reta = "0";
             this.Close();
-            return reta;
+            return "0";
         }
         //点击实现菜单图标事件
         #region 工具栏代码
@@ -167,7 +165,6 @@ namespace tsPasaretUI
         {
             string strWhere = "";
             string strOrderBy = "";
-            string ret = "0";
             try
             {
 
@@ -193,7 +190,7 @@ namespace tsPasaretUI
 
                
 
-                return ret;
+                return "0";
             }
             catch (Exception ex)
             {
